@@ -1,0 +1,17 @@
+namespace Com.Google.Android.Gms.Games.Stats
+{
+    using Com.Google.Android.Gms.Common.Api;
+
+    /// <summary>
+    /// forceReload asks for fresh stats rather than cached ones.
+    /// </summary>
+    public interface Stats
+    {
+        PendingResult<Stats_LoadPlayerStatsResultObject> loadPlayerStats(GoogleApiClient apiClient, bool forceReload);
+    }
+
+    public interface Stats_LoadPlayerStatsResult : Result
+    {
+        PlayerStats getPlayerStats();
+    }
+}

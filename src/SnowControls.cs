@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public enum ChainMode
+{
+    /// <summary>
+    /// How chained items are picked: not chained, in order, or at random.
+    /// </summary>
+    None,
+    Queue,
+    Random
+}
+
+/// <summary>
+/// manual or auto control scheme.
+/// </summary>
+public enum CONTROLS
+{
+	manual,auto
+}

@@ -51,6 +51,7 @@ public class GameManager : MonoBehaviour
             _score = 5000.0f;
             Score = 0;
             coinsCollected = 0;
+            needIntro = true;
         }
         else
         {

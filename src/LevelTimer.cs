@@ -8,6 +8,7 @@ public class LevelTimer : MonoBehaviour
     [SerializeField] Text timerTxt;
     void Start()
     {
+        InitTimer();
     }
 
     void InitTimer()

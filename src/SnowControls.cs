@@ -11,9 +11,9 @@ public enum ChainMode
 }
 
 /// <summary>
-/// manual or auto control scheme.
+/// input or auto control scheme.
 /// </summary>
 public enum CONTROLS
 {
-	manual,auto
+	input,auto
 }

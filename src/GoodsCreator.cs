@@ -23,9 +23,9 @@ public class GoodsCreator : MonoBehaviour
 
     void Start()
     {
-        // When help has not been shown (0), nothing is loaded here, so the train is not paused
-        // from this path.
-        if (PlayerPrefs.GetInt(GameEnums.helpShowed) == 0)
+        // When help has not been shown (0), or the tutorial has already loaded this wagon, nothing is
+        // loaded here, so the train is not paused from this path.
+        if (PlayerPrefs.GetInt(GameEnums.helpShowed) == 0 || created > 0)
         {
         }
         else

@@ -525,9 +525,9 @@ public class TrainController : MonoBehaviour
 
             rb.velocity = rb.velocity * .99f; // Air Drag adjustement for high speed
 
-            // Inputs are cleared each step so they must be re-read every step.
+            // The lean is cleared each step so it must be re-read every step; the throttle stays for the
+            // wagons, which push with it in their own step.
             TiltingMul = 0;
-            forwardMul = 0;
 
 
             if (Input.GetKeyDown(KeyCode.Space))

@@ -1,0 +1,15 @@
+using UnityEngine;
+using Xunit;
+
+public class RuleTests
+{
+    [Fact]
+    public void ScalingALinkScalesItsWidths()
+    {
+        LinkInfo link = new LinkInfo { obj = new GameObject("link"), width = 2 };
+        link.updateScaleAndScaleProps(1.5f, 1);
+        Assert.Equal(3, link.widthScaled);
+        Assert.Equal(1.5f, link.widthScaledHalf);
+        Assert.Equal(1.5f, link.obj.transform.localScale.x);
+    }
+}

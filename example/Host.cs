@@ -151,6 +151,8 @@ public static class Host
                 case Slider slider: line += " value=" + slider.value.ToString("0.00"); break;
                 case Button button: line += " interactable=" + button.interactable; break;
                 case Canvas canvas: line += " enabled=" + canvas.enabled; break;
+                case ParticleSystem particles: line += " playing=" + particles.isPlaying + " rate=" + particles.emissionRate.ToString("0.0"); break;
+                case AudioSource audio: line += " " + audio.clip?.name + " playing=" + audio.isPlaying + " pitch=" + audio.pitch.ToString("0.00"); break;
             }
         }
         Console.WriteLine(line);

@@ -25,6 +25,11 @@ public class UIHandlerBase : MonoBehaviour
     {
         Instance = this;
         ShowPage(StartPageIndex);
+        // A save-point restart keeps the coins collected, so the HUD shows them from the start.
+        if (coinsTxt)
+        {
+            UpdateCoins();
+        }
     }
 
     /// <summary>

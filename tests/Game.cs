@@ -13,6 +13,9 @@ static class Game
 {
     static StringWriter output;
 
+    /// <summary>
+    /// prefs: "key=value" pairs, space-separated. The tutorial is marked seen unless prefs say otherwise.
+    /// </summary>
     public static void Start(string prefs = "helpShowed=1")
     {
         string path = Path.GetTempFileName();
@@ -20,6 +23,26 @@ static class Game
         output = new StringWriter();
         Console.SetOut(output);
         Host.Start(path);
+    }
+
+    /// <summary>
+    /// Starts the host again on the same prefs file.
+    /// </summary>
+    public static void Restart() => Host.Start(PlayerPrefs.path);
+
+    public static void OpenSelection(string prefs = "helpShowed=1")
+    {
+        Start(prefs);
+        Run("call Menu StartGame", "wait 1.5");
+    }
+
+    /// <summary>
+    /// Plays that level from the menu, 5 s in: the goods are loaded and the train released.
+    /// </summary>
+    public static void Play(int level = 0, string prefs = "helpShowed=1 levelsCompleted=2")
+    {
+        OpenSelection(prefs);
+        Run("call LevelSelectionHandler SelectLevel " + level, "call UpgradeHandler PlayGame", "wait 5");
     }
 
     public static void Run(params string[] commands)
@@ -32,6 +55,9 @@ static class Game
 
     public static string Log => output.ToString();
     public static GameObject Find(string name) => GameObject.Find(name);
-    public static string Text(string name) => Find(name).GetComponent<Text>().text;
+    public static T Get<T>(string name) => Find(name).GetComponent<T>();
+    public static string Text(string name) => Get<Text>(name).text;
+    public static bool Interactable(string name) => Get<Button>(name).interactable;
     public static Vector3 Position(string name) => Find(name).transform.position;
+    public static int Count<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectsOfType<T>().Length;
 }

@@ -9,7 +9,8 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float time;
+        internal static long frames;
+        public static float time => frames * deltaTime;
         public static float deltaTime => 0.02f;
     }
 

@@ -42,6 +42,7 @@ public static class Host
         PlayerPrefs.path = prefsPath;
         held.Clear();
         Input.mouseButtons[0] = false;
+        Input.axes.Clear();
         Engine.Load("Menu");
     }
 
@@ -141,7 +142,7 @@ public static class Host
         {
             return;
         }
-        string line = new string(' ', depth * 2) + t.name + " " + t.position;
+        string line = new string(' ', depth * 2) + t.name + " " + t.position + (t.localScale == Vector3.one ? "" : " scale=" + t.localScale);
         foreach (Component c in t.GetComponents<Component>())
         {
             switch (c)

@@ -55,7 +55,6 @@ public class DrivingTests
         Assert.True(Train.rb.angularVelocity > spin);
         Game.Run("call MobileControls Accelerate", "wait 0.2");
         Assert.True(Train.transform.FindChild("BackWheel").GetComponent<Rigidbody2D>().angularVelocity < 0);
-        Input.axes.Clear();
     }
 
     [Fact]

@@ -14,7 +14,7 @@ namespace UnityEngine
         public static float deltaTime => 0.02f;
     }
 
-    public enum KeyCode { None, Space, A, D, W, S, Escape, Return }
+    public enum KeyCode { None, Space, A }
 
     /// <summary>Input state that the host sets: held mouse buttons, axes, and keys down in the next frame.</summary>
     public static class Input

@@ -12,6 +12,7 @@ public class MobileControls : MonoBehaviour
     bool acc, brake, leftlean, rightlean;
     public GameObject acclr, brke, llean, rlean;
     public Image stuntsBtn;
+    [SerializeField]
     private Image fuelui;
     private int playerfuel;
 

@@ -72,7 +72,8 @@ public class TrainController : MonoBehaviour
         if (controlss == CONTROLS.input)
         {
             mc = FindObjectOfType<MobileControls>();
-            mc.SetPlayerFuelGUI(fuel);
+            if (mc != null)
+                mc.SetPlayerFuelGUI(fuel);
             // Registered before the null check, so player is set even when controls are missing.
             player = this;        //setting player here for mobile controls
             if (mc == null)
@@ -398,7 +399,8 @@ public class TrainController : MonoBehaviour
 
                 if (fuel <= 0)
                 {
-                    mc.ShowOutofFuelUI();
+                    if (mc != null)
+                        mc.ShowOutofFuelUI();
                     _paused = true;
                 }
 
@@ -425,9 +427,10 @@ public class TrainController : MonoBehaviour
                 TiltingMul = Input.GetAxis("Horizontal");
             }
 
-            // Overrides the keyboard and mouse value above, so the throttle always comes from the
-            // mobile controls.
-            forwardMul = mc.GetAcc();
+            // Without a keyboard throttle, the mobile controls' throttle (the slider or the latched
+            // accelerator) also holds when no touch is down.
+            if (mc != null && forwardMul == 0)
+                forwardMul = mc.GetAcc();
             if (hit.collider != null) // Acceleration Control - Forward and Backward
             {
                 rb.transform.GetComponent<Rigidbody2D>().AddForce(transform.right * forwardMul * Acceleration);
@@ -441,7 +444,8 @@ public class TrainController : MonoBehaviour
                     {
                         fuel -= .005f;
                     }
-                    mc.SetPlayerFuelGUI(fuel);
+                    if (mc != null)
+                        mc.SetPlayerFuelGUI(fuel);
                 }
                 else
                 {
@@ -452,7 +456,8 @@ public class TrainController : MonoBehaviour
                     {
                         fuel -= .005f;
                     }
-                    mc.SetPlayerFuelGUI(fuel);
+                    if (mc != null)
+                        mc.SetPlayerFuelGUI(fuel);
                 }
 
 
@@ -539,10 +544,6 @@ public class TrainController : MonoBehaviour
                 Flip2();
             }
         }
-		
-		//Get Plenty of fuel
-		fuel = 100;
-
 
         // Control Gravity 
         RaycastHit2D[] cc = Physics2D.RaycastAll(transform.position, -transform.up, 3);

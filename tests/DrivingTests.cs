@@ -41,6 +41,29 @@ public class DrivingTests
     }
 
     [Fact]
+    public void TheKeyboardThrottleDrivesTheTrainWithOrWithoutMobileControls()
+    {
+        Game.Play();
+        Game.Run("axis Vertical 1", "wait 1");
+        Assert.True(Train.transform.position.x > 2);
+        Game.OpenSelection("helpShowed=1");
+        Engine.scenes["All Levels"] = () => { Scenes.AllLevels(); Game.Find("MobileControls").SetActive(false); };
+        Game.Run("call UpgradeHandler PlayGame", "wait 5", "axis Vertical 1", "wait 1");
+        Assert.Contains("Mobile Controls Not Found", Game.Log);
+        Assert.Equal(3, Game.Count<Boggie>());
+        Assert.True(Train.transform.position.x > 2);
+    }
+
+    [Fact]
+    public void RunningOutOfFuelHoldsTheTrainAndShowsTheSign()
+    {
+        Game.Play();
+        Game.Run("call TrainController set_fuel 1", "call MobileControls Accelerate", "wait 0.5");
+        Assert.True(Train._paused);
+        Assert.NotNull(Game.Find("OutOfFuel"));
+    }
+
+    [Fact]
     public void LeanAndThrottleTurnTheTrainOnlyInTheAir()
     {
         Game.Play();

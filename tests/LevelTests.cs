@@ -10,11 +10,11 @@ public class LevelTests
         Game.Start("");
         Game.Run("load All Levels", "wait 3.1");
         Assert.NotNull(Game.Find("Help1"));
-        Assert.Equal("AccelerateButton", Game.Find("MobileControls").transform.GetChild(6).name);
+        Assert.Equal("AccelerateButton", Game.Find("MobileControls").transform.GetChild(7).name);
         Game.Run("wait 2");
         Assert.Null(Game.Find("Help1"));
         Assert.NotNull(Game.Find("Help2"));
-        Assert.Equal("BrakeButton", Game.Find("MobileControls").transform.GetChild(6).name);
+        Assert.Equal("BrakeButton", Game.Find("MobileControls").transform.GetChild(7).name);
         Game.Run("wait 6");
         Assert.Null(Game.Find("HelpPanel"));
         Assert.Equal(1, PlayerPrefs.GetInt(GameEnums.helpShowed));
@@ -116,8 +116,9 @@ public class LevelTests
         Assert.NotNull(Game.Find("SavePointIcon"));
         Game.Run("wait 2");
         Assert.Null(Game.Find("SavePointIcon"));
-        Game.Run("move 60 1 Train(Clone)", "wait 0.1");
+        Game.Run("call TrainController set_fuel 50", "move 60 1 Train(Clone)", "wait 0.1");
         Assert.Null(Game.Find("FuelRefill"));
+        Assert.Equal(90, TrainController.player.fuel, 1);
         Game.Run("move 100 1 Train(Clone)", "wait 0.1");
         Assert.True(GameManager.isPause);
         Assert.Null(Game.Find("FailPage"));

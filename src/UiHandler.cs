@@ -71,6 +71,8 @@ public class UiHandler : UIHandlerBase
     public void SavePointPresentation()
     {
         Debug.Log("Show Save Point");
+        // Completing a running drop first puts the icon back, so its resting place is kept.
+        savePoint.DOKill(true);
         orgPos = savePoint.localPosition;
         savePoint.gameObject.SetActive(true);
         savePoint.GetComponent<Image>().DOFade(1f, 0.0f);

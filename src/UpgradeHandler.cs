@@ -122,7 +122,7 @@ public class UpgradeHandler : MonoBehaviour
         {
             if (i!= selectedBike)
             {
-                cars[i].localPosition = new Vector3(2f, cars[i].position.y, -15f);
+                cars[i].localPosition = new Vector3(2f, cars[i].localPosition.y, -15f);
             }
         }
         // Completing the running tween first stops a half-finished slide-in from fighting the
@@ -145,7 +145,7 @@ public class UpgradeHandler : MonoBehaviour
         {
             if (i != selectedBike)
             {
-                cars[i].localPosition = new Vector3(2f, cars[i].position.y, -15f);
+                cars[i].localPosition = new Vector3(2f, cars[i].localPosition.y, -15f);
             }
         }
         cars[selectedBike].DOKill(true);

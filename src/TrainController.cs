@@ -215,7 +215,7 @@ public class TrainController : MonoBehaviour
     }
     public void ExploidTruck()
     {
-        GameObject e = (GameObject)Instantiate(exp, transform.position - new Vector3(0, 2, 0), Quaternion.identity);
+        GameObject e = Instantiate(exp, transform.position - new Vector3(0, 2, 0), Quaternion.identity);
         Destroy(e, 3);
 
         Destroy(GetComponent<WheelJoint2D>());
@@ -322,14 +322,14 @@ public class TrainController : MonoBehaviour
 
             if (hit.collider != null)
             {
-                Vector3 temp = (Vector2)hit.point;
+                Vector3 temp = hit.point;
                 temp.z = rayorigin.z;
                 aip[0] = temp;
             }
 
             if (hit1.collider != null)
             {
-                Vector3 temp = (Vector2)hit1.point;
+                Vector3 temp = hit1.point;
                 temp.z = rayorigin1.z;
                 aip[1] = temp;
             }
@@ -478,7 +478,7 @@ public class TrainController : MonoBehaviour
             {
 
                 // In the air the throttle spins the back wheel body instead of pushing the train.
-                bkcol.transform.GetComponent<Rigidbody2D>().AddTorque((float)(-100 * forwardMul));
+                bkcol.transform.GetComponent<Rigidbody2D>().AddTorque(-100 * forwardMul);
             }
 
 

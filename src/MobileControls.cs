@@ -7,8 +7,8 @@ using UnityEngine.UI;
 public class MobileControls : MonoBehaviour
 {
     public static MobileControls instance;
-    float horizontal;
-    float vertical;
+    float throttle;
+    float lean;
     bool acc, brake, leftlean, rightlean;
     public GameObject acclr, brke, llean, rlean;
     public Image stuntsBtn;
@@ -49,12 +49,12 @@ public class MobileControls : MonoBehaviour
 
     public float GetAcc()
     {
-        return horizontal;
+        return throttle;
     }
 
     public float GetLean()
     {
-        return vertical;
+        return lean;
     }
 
     public void Accelerate()
@@ -72,7 +72,7 @@ public class MobileControls : MonoBehaviour
     /// </summary>
     public void AccSlider()
     {
-        horizontal = _slider.value;
+        throttle = _slider.value;
     }
 
     public void BrakePressed()
@@ -85,7 +85,7 @@ public class MobileControls : MonoBehaviour
     public void BrakeRelease()
     {
         brake = false;
-        horizontal = 0;
+        throttle = 0;
     }
 
     public void LeftLeanPress()
@@ -136,18 +136,18 @@ public class MobileControls : MonoBehaviour
         if (acc)
         {
             // Throttle rises by 0.1 per physics step, reaching full after 10 steps.
-            horizontal += 0.1f;
-            if (horizontal > 1f)
+            throttle += 0.1f;
+            if (throttle > 1f)
             {
-                horizontal = 1f;
+                throttle = 1f;
             }
         }
         else if (brake)
         {
-            horizontal = -1;
-            if (horizontal < -1f)
+            throttle = -1;
+            if (throttle < -1f)
             {
-                horizontal = -1f;
+                throttle = -1f;
             }
 
         }
@@ -155,23 +155,23 @@ public class MobileControls : MonoBehaviour
         if (leftlean)
         {
             // Steps of 3 clamped to 1 make lean instantly full; releasing both resets it to 0.
-            vertical -= 3;
-            if (vertical < -1)
+            lean -= 3;
+            if (lean < -1)
             {
-                vertical = -1;
+                lean = -1;
             }
         }
         else if (rightlean)
         {
-            vertical += 3;
-            if (vertical > 1)
+            lean += 3;
+            if (lean > 1)
             {
-                vertical = 1;
+                lean = 1;
             }
         }
         else
         {
-            vertical = 0;
+            lean = 0;
         }
     }
 }
